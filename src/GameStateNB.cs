@@ -2,12 +2,6 @@ using Unity.Netcode;
 using UnityEngine;
 using System.Collections.Generic;
 
-// delegate on game state changed
-public delegate void OnStateChanged();
-public delegate void OnPlayerAdded(PlayerInfo player);
-public delegate void OnGameFinished();
-public delegate void OnGameStarted();
-
 /// <summary>
 /// Holds players, planet ownership and round timing; the first instance wins and later ones destroy
 /// their objects.
