@@ -59,7 +59,7 @@ public class PlanetConqueror : MonoBehaviour
         }
         
         // calculate angle between ship up vector and planet position
-        float angle = Vector2.Angle(transform.position - other.transform.position, transform.up);
+        float angle = Vector2.Angle(other.transform.position - transform.position, transform.up);
         
         if (angle < 10f)
         {

@@ -32,6 +32,8 @@ public class Ship : MonoBehaviour
 
     private float currentSteering = 0f;
 
+    private float currentBraking = 0f;
+
 
     [SerializeField]
     private PlayerInfo _playerInfo;
@@ -103,6 +105,7 @@ public class Ship : MonoBehaviour
         // speed.
         _rigidbody2D.AddTorque(currentSteering * rotationSpeed * Time.deltaTime);
         _rigidbody2D.AddForce(transform.up * (currentAcceleration * speed * Time.deltaTime));
+        _rigidbody2D.AddForce(-_rigidbody2D.linearVelocity * (currentBraking * speed * Time.deltaTime));
         
         // limit max speed
         if (_rigidbody2D.linearVelocity.sqrMagnitude > maxVelocity)
@@ -131,8 +134,7 @@ public class Ship : MonoBehaviour
     
     public void Brake(InputAction.CallbackContext value)
     {
-        // The value is read and dropped, so braking has no effect.
-        value.ReadValue<float>();
+        currentBraking = value.ReadValue<float>();
     }
     
     public void Fire()

@@ -19,7 +19,7 @@ public class UniverseLimiter : MonoBehaviour
         bar3 = Instantiate(BarLimitPrefab, transform);
         bar4 = Instantiate(BarLimitPrefab, transform);
 
-        // Bars are placed only here, so SetLimitSize needs a later call to UpdateBars to show.
+        // Bars are placed here, and again by SetLimitSize.
         UpdateBars();
     }
 
@@ -31,6 +31,7 @@ public class UniverseLimiter : MonoBehaviour
     public void SetLimitSize(Vector2 size)
     {
         _limitSize = size;
+        UpdateBars();
     }
 
     /// <summary>
