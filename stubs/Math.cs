@@ -141,7 +141,10 @@ namespace UnityEngine
 
         public static void InitState(int seed) => random = new System.Random(seed);
 
-        public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
+        /// <summary>
+        /// Both ends included.
+        /// </summary>
+        public static float Range(float min, float max) => min + random.Next(16777217) / 16777216f * (max - min);
 
         /// <summary>
         /// The max is excluded.
