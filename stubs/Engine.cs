@@ -120,13 +120,14 @@ namespace UnityEngine
         {
             foreach (Rigidbody2D body in Components<Rigidbody2D>().ToArray()) body.Integrate(deltaTime);
             CircleCollider2D[] colliders = Components<CircleCollider2D>().Where(c => c.enabled).ToArray();
+            Rigidbody2D[] bodies = colliders.Select(c => c.GetComponent<Rigidbody2D>()).ToArray();
             var touching = new HashSet<(CircleCollider2D, CircleCollider2D)>();
             for (int i = 0; i < colliders.Length; i++)
             {
                 for (int j = i + 1; j < colliders.Length; j++)
                 {
                     CircleCollider2D a = colliders[i], b = colliders[j];
-                    Rigidbody2D bodyA = a.GetComponent<Rigidbody2D>(), bodyB = b.GetComponent<Rigidbody2D>();
+                    Rigidbody2D bodyA = bodies[i], bodyB = bodies[j];
                     float reach = a.worldRadius + b.worldRadius;
                     if (a.gameObject == b.gameObject || bodyA == null && bodyB == null) continue;
                     if (((Vector2)(a.transform.position - b.transform.position)).magnitude >= reach) continue;
