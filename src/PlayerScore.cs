@@ -16,11 +16,15 @@ public class PlayerScore : MonoBehaviour
     void Start()
     {
         _gameState = GameObject.FindGameObjectWithTag("GameState").GetComponent<GameStateNB>();
-        // The handler is never removed, so a destroyed row stays subscribed to GameStateNB.
-        _gameState.OnStateChanged += () =>
+        _gameState.OnStateChanged += UpdatePlayerScore;
+    }
+    
+    void OnDestroy()
+    {
+        if (_gameState != null)
         {
-            UpdatePlayerScore();
-        };
+            _gameState.OnStateChanged -= UpdatePlayerScore;
+        }
     }
     
     void Update()

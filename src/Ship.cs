@@ -108,7 +108,7 @@ public class Ship : MonoBehaviour
         _rigidbody2D.AddForce(-_rigidbody2D.linearVelocity * (currentBraking * speed * Time.deltaTime));
         
         // limit max speed
-        if (_rigidbody2D.linearVelocity.sqrMagnitude > maxVelocity)
+        if (_rigidbody2D.linearVelocity.magnitude > maxVelocity)
         {
             // Bleeds 1% a frame rather than clamping, so speed may exceed the limit for several
             // frames.

@@ -83,9 +83,12 @@ namespace UnityEngine
 
         static void Kill(Object o)
         {
+            if (o.destroyed) return;
+            if (o is MonoBehaviour behaviour && behaviour.awoken) behaviour.Send("OnDestroy");
             o.destroyed = true;
             if (o is GameObject gameObject)
             {
+                foreach (MonoBehaviour component in gameObject.components.OfType<MonoBehaviour>().Where(b => b.awoken)) component.Send("OnDestroy");
                 foreach (Component component in gameObject.components) component.destroyed = true;
                 foreach (Transform child in gameObject.transform) Kill(child.gameObject);
                 gameObject.transform.parent = null;

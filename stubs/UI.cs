@@ -8,8 +8,21 @@ namespace UnityEngine.UI
 {
     public class Text : Behaviour
     {
-        public string text = "";
+        string _text = "";
         public Color color = new Color(1f, 1f, 1f);
+
+        /// <summary>
+        /// As in Unity, a new text on a destroyed Text throws.
+        /// </summary>
+        public string text
+        {
+            get => _text;
+            set
+            {
+                if (destroyed && value != _text) throw new NullReferenceException("The Text has been destroyed but you are still trying to access it.");
+                _text = value;
+            }
+        }
     }
 
     public class Button : Behaviour

@@ -173,7 +173,10 @@ public class GameTests
         Red.GetComponent<Rigidbody2D>().linearVelocity = new Vector2(4f, 0f);
         Red.Brake(Stick(0f));
         Engine.Step(1f / 60);
-        Assert.Equal(3.96f, Velocity(Red).x, 3);
+        Assert.Equal(4f, Velocity(Red).x, 3);
+        Red.GetComponent<Rigidbody2D>().linearVelocity = new Vector2(12f, 0f);
+        Engine.Step(1f / 60);
+        Assert.Equal(11.88f, Velocity(Red).x, 3);
     }
 
     [Fact]
@@ -294,11 +297,14 @@ public class GameTests
     [Fact]
     public void RoundEndDestroysTheShipsAndNamesTheWinner()
     {
+        state.AddPlanetToPlayerServerRpc("Blue", "Planet 1");
         Game.Click("Start");
         Engine.Run(300.1f);
         Assert.Empty(Object.FindObjectsOfType<Ship>());
         Assert.Equal("WINNER: Blue", Message);
         Assert.Empty(Rows);
+        // the cleared rows no longer follow the game state
+        state.RemovePlanetFromPlayerServerRpc("Blue", "Planet 1");
         Assert.Equal("FINISHED", Text("Time"));
         Assert.Empty(Named<RectTransform>("ShipIcon"));
     }
