@@ -52,9 +52,9 @@ public class PlayersScoreList : MonoBehaviour
 
     public void CreatePlayerScoreClientRpc(PlayerInfo player, int playerScore = 0)
     {
-        PlayerScore playerScore2 = Instantiate(PlayerScorePrefab, transform);
-        playerScore2.SetPlayer(player);
-        playerScore2.SetPlayerScore(playerScore);
+        PlayerScore scoreRow = Instantiate(PlayerScorePrefab, transform);
+        scoreRow.SetPlayer(player);
+        scoreRow.SetPlayerScore(playerScore);
     }
 
     private void OnGameStartedCallback()
